@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class ButtonClick : MonoBehaviour
+{
+    [SerializeField]
+    string scene_name;
+
+    public void Click()
+    {
+        // An empty scene name makes this button quit the application instead of loading a scene.
+        if (scene_name == "")
+        {
+            Application.Quit();
+        }
+        else
+        {
+            SceneManager.LoadScene(scene_name);
+        }
+    }
+
+    public void Restart()
+    {
+        // The TurnManager is looked up by name and destroyed first, so a stale one is not carried
+        // back into the lobby.
+        GameObject turnManagerObject = GameObject.Find("TurnManager");
+        if (turnManagerObject != null)
+        {
+            Destroy(turnManagerObject);
+        }
+
+        // TurnManagerを破壊した後にロビーシーンをロードする
+        SceneManager.LoadScene("Lobby");
+    }
+}
