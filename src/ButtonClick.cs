@@ -22,13 +22,14 @@ public class ButtonClick : MonoBehaviour
 
     public void Restart()
     {
-        // The TurnManager is looked up by name and destroyed first, so a stale one is not carried
-        // back into the lobby.
+        // The TurnManager and the WinLose kept from the battle are looked up by name and destroyed
+        // first, so stale ones are not carried back into the lobby and the next battle.
         GameObject turnManagerObject = GameObject.Find("TurnManager");
         if (turnManagerObject != null)
         {
             Destroy(turnManagerObject);
         }
+        Destroy(GameObject.Find("WinLose"));
 
         // TurnManagerを破壊した後にロビーシーンをロードする
         SceneManager.LoadScene("Lobby");
