@@ -503,6 +503,8 @@ public class CardManager : MonoBehaviour
                 PowerUpProcess(target_card, deck_card, deck_model, cost_manager);
                 game_manager.HandAlignment(deck_card.transform.parent.transform, false);
                 break;
+            default:
+                return;
         }
 
         //エネミーの行動だった場合、行動とカードのコンタクトを表示

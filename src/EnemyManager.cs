@@ -151,8 +151,8 @@ public class EnemyManager : MonoBehaviour
                     if (use_deck_card != null)
                     {
                         // Now target_card is the strongest living CPU card, so a heal or power-up
-                        // card lands on it. A no-target card that returned at the default case
-                        // above is tried again here.
+                        // card lands on it. A no-target card used above is still here until the end
+                        // of the frame, and UseDeck's target switch returns on it.
                         card_manager.UseDeck(target_card, use_deck_card, use_deck_card.GetComponent<CardModel>(), cost_manager);
                     }
 

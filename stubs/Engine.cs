@@ -46,7 +46,7 @@ namespace UnityEngine
         }
 
         // Active objects, depth first: an inactive object hides its children.
-        public static IEnumerable<GameObject> Objects() => roots.ToArray().SelectMany(Walk);
+        internal static IEnumerable<GameObject> Objects() => roots.ToArray().SelectMany(Walk);
 
         static IEnumerable<GameObject> Walk(GameObject o) =>
             o.activeSelf ? new[] { o }.Concat(o.transform.children.ToArray().SelectMany(c => Walk(c.gameObject))) : Enumerable.Empty<GameObject>();

@@ -106,12 +106,14 @@ public class GameTests
     [Fact]
     public void AttackDamagesTheEnemyCardAndPassesTheTurn()
     {
-        Battle();
+        Battle(cpu: Draws);
         Assert.Contains("EnemyManager/Center/Card(Clone)/HP: 1", Attack(2, 1));
         var screen = Program.Command("wait 4");
         Assert.Contains("TurnText: 相手のターン", screen);
         Assert.Contains("EnemyCost: 2/2", screen);
         Assert.Equal(6, Count("EnemyHands"));
+        // The CPU's card that takes no target is told as such.
+        Assert.Contains("Contact: 相手がドローを使用しました。", Program.Command("wait 2"));
     }
 
     [Fact]
@@ -231,6 +233,8 @@ public class GameTests
         var screen = Program.Command("collide PlayerManager/Center/0 EnemyManager/Right/0");
         Assert.Contains("PlayerManager/Center/Card(Clone)/HP: 1", screen);
         Assert.Contains("EnemyManager/Right/Card(Clone)/HP: 0", screen);
+        // A hand card deals nothing, whatever its power.
+        GameObject.Find("PlayerHands").transform.GetChild(0).GetComponent<CardModel>().Power = 5;
         Assert.Contains("PlayerManager/Left/Card(Clone)/HP: 7", Program.Command("collide PlayerManager/Left/0 PlayerHands/0"));
     }
 
