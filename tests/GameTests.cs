@@ -244,7 +244,8 @@ public class GameTests
         Program.Begin("Samples");
         Assert.Contains("Text: Error: Please make a selection", Program.Command("click Button"));
         Program.Command("select DropdownWithPlaceholder 2");
-        Assert.Contains("Text: Selected values: 0 - 2", Program.Command("click Button"));
+        Program.Command("select DropdownWithoutPlaceholder 1");
+        Assert.Contains("Text: Selected values: 1 - 2", Program.Command("click Button"));
     }
 
     [Fact]
