@@ -27,6 +27,8 @@ public class CardManager : MonoBehaviour
     GameManager game_manager;
     //デッキクリック中の判定
     bool click_deck = false;
+    //攻撃アニメーション中の判定
+    bool attacking = false;
 
     //攻撃対象位置
     Vector3 target_pos;
@@ -113,6 +115,7 @@ public class CardManager : MonoBehaviour
     /// </summary>
     public void OnClickCard(GameObject clicked_card)
     {
+        if (attacking) { return; }// 攻撃中は何もしない
         // デッキクリック中ならカードを使用する。
         if (click_deck == true)
         {
@@ -166,6 +169,7 @@ public class CardManager : MonoBehaviour
     /// </summary>
     public void OnClickDeck(GameObject deck_card)
     {
+        if (attacking) { return; }// 攻撃中は何もしない
         if(use_deck_card != null || up_card != null)
         {
             Cancel(); //別のカードが操作中だったらキャンセル
@@ -318,7 +322,7 @@ public class CardManager : MonoBehaviour
             yield return null;
         }
         //終点の位置を指定
-        upTrans.anchoredPosition = end;
+        t.anchoredPosition = end;
     }
 
     /// <summary>
@@ -329,8 +333,9 @@ public class CardManager : MonoBehaviour
     public IEnumerator AttackAnimation(Vector2 start, Vector2 end, float dur)
     {
         // Clearing Preparation here means a second enemy click cannot start another attack while
-        // this one is in flight.
+        // this one is in flight, and attacking keeps other clicks from changing up_card until it ends.
         up_card.GetComponent<CardMovement>().Preparation = false;
+        attacking = true;
 
         var elapsedTime = 0f;
 
@@ -373,6 +378,7 @@ public class CardManager : MonoBehaviour
         // up_card is cleared in the same frame that DownAnimation started, after its first step
         // has already read up_card.
         up_card = null;
+        attacking = false;
     }
 
     /// <summary>

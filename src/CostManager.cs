@@ -67,9 +67,8 @@ public class CostManager : MonoBehaviour
     //カードに応じて現在のコストを増やす
     public void IncreaseCostPoint(int cost)
     {
-        // This does not refresh the text, so the display stays stale until another method redraws
-        // it.
         currentCostPoint += cost;
+        ShowCostPoint();
     }
 
     //カードに応じて最大値を増やす

@@ -134,8 +134,9 @@ public class EnemyManager : MonoBehaviour
                     
                     //生存している敵カードの中で攻撃力が一番大きいカードを選択
                     max_atk = 0;     
+                    attack_id = -1;
                     // Only a living card with Power above 0 can become the attacker; if none
-                    // qualifies, attack_id keeps its previous value.
+                    // qualifies, attack_id stays -1 and no attack is made.
                     for (int i = 0; i < 3; i++)
                     {
                         //敵プレイヤーのカードの添え字を代入
@@ -165,6 +166,7 @@ public class EnemyManager : MonoBehaviour
                     
                     //自プレイヤーのカードの攻撃力の中で一番大きいカードを選択
                     max_atk = 0;
+                    be_attack_id = -1;
                     // The target is the living player card with the highest Power; ties keep the
                     // lower index.
                     for (int i = 0; i < 3; i++)
@@ -177,7 +179,10 @@ public class EnemyManager : MonoBehaviour
                         }
                     }
                     //敵カードの攻撃動作を実行する
-                    StartCoroutine(EnemyAnimation(enemy_cards[attack_id], player_cards[be_attack_id]));
+                    if (attack_id >= 0 && be_attack_id >= 0)
+                    {
+                        StartCoroutine(EnemyAnimation(enemy_cards[attack_id], player_cards[be_attack_id]));
+                    }
                     // can_move stays false until the player's turn, so the CPU acts once per turn.
                     can_move = false;
                 }
@@ -294,9 +299,9 @@ public class EnemyManager : MonoBehaviour
                 //戻るアニメーションの時間を戻す
                 now_time = move_time;
             }
-            attack_card.GetComponent<Canvas>().sortingOrder = idlecard_sortingorder;
         }
 
+        attack_card.GetComponent<Canvas>().sortingOrder = idlecard_sortingorder;
         rect.anchoredPosition = initial_position;
     }
 }

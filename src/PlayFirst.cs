@@ -50,9 +50,7 @@ public class PlayFirst : MonoBehaviour
 
         if (GUI.Button(turnChangeButtonPos,"先攻後攻入れ替え"))
         {
-            // FirstChange takes no parameter, and the string form of StartCoroutine accepts only
-            // one.
-            StartCoroutine("FirstChange",0);
+            StartCoroutine("FirstChange");
         }
 
         if (GUI.Button(gameStartButtonPos, "GAME START"))

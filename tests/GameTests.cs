@@ -18,6 +18,8 @@ public class GameTests
 
     static CardModel Field(string side, int slot) => GameObject.Find(side).transform.GetChild(slot).GetChild(0).GetComponent<CardModel>();
 
+    static Vector2 Slot(string side, int slot) => GameObject.Find(side).transform.GetChild(slot).GetComponent<RectTransform>().anchoredPosition;
+
     static List<CardEntity> Deck(int[] ids) => ids.Select(id => Resources.Load<CardEntity>("CardEntityList/Card" + id)).ToList();
 
     static string Battle(bool second = false, int[] player = null, int[] cpu = null)
@@ -107,7 +109,14 @@ public class GameTests
     public void AttackDamagesTheEnemyCardAndPassesTheTurn()
     {
         Battle(cpu: Draws);
-        Assert.Contains("EnemyManager/Center/Card(Clone)/HP: 1", Attack(2, 1));
+        Program.Command("click PlayerManager/Right/0");
+        Program.Command("press 攻撃");
+        Field("EnemyManager", 1).GetComponent<CardMovement>().OnPointerClick(null);
+        // Clicks on another field card and on a hand card while the attack is on its way change nothing.
+        Engine.Frame();
+        Field("PlayerManager", 0).GetComponent<CardMovement>().OnPointerClick(null);
+        GameObject.Find("PlayerHands").transform.GetChild(0).GetComponent<CardMovement>().OnPointerClick(null);
+        Assert.Contains("EnemyManager/Center/Card(Clone)/HP: 1", Program.Command("wait 1"));
         var screen = Program.Command("wait 4");
         Assert.Contains("TurnText: 相手のターン", screen);
         Assert.Contains("EnemyCost: 2/2", screen);
@@ -124,6 +133,10 @@ public class GameTests
         Assert.Contains("buttons: \n", Program.Command("press キャンセル"));
         Assert.False(Field("PlayerManager", 1).GetComponent<UnityEngine.UI.Outline>().enabled);
         Assert.Contains("EnemyManager/Center/Card(Clone)/HP: 5", Program.Command("click EnemyManager/Center/0"));
+        // Choosing another card lowers the first one back onto its slot's place.
+        Program.Command("click PlayerManager/Center/0");
+        Program.Command("click PlayerManager/Right/0");
+        Assert.Equal((0f, 80f), (Slot("PlayerManager", 1).y, Slot("PlayerManager", 2).y));
     }
 
     // Going second, the player's first turn has 2/2 points and six hand cards of one kind.
