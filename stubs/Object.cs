@@ -144,19 +144,7 @@ namespace UnityEngine
 
         public void StartCoroutine(IEnumerator routine) => Engine.Run(this, routine);
 
-        public void StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-
-        // The value is passed only to a method that takes one; a method that takes none is not started.
-        public void StartCoroutine(string methodName, object value)
-        {
-            var method = Engine.Method(GetType(), methodName);
-            if (value != null && method.GetParameters().Length == 0)
-            {
-                Debug.Log("Coroutine " + methodName + " takes no parameter and was given one; not started.");
-                return;
-            }
-            StartCoroutine((IEnumerator)method.Invoke(this, method.GetParameters().Length == 1 ? new[] { value } : null));
-        }
+        public void StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null));
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
     }
