@@ -103,10 +103,10 @@ public class CardManager : MonoBehaviour
             //アニメーション用変数
             Vector2 start_pos = upTrans.anchoredPosition;
             Vector2 end_pos = targetTrans.anchoredPosition;
-            var durarion = 0.5f;
+            var duration = 0.5f;
 
             //攻撃処理
-            StartCoroutine(AttackAnimation(start_pos, end_pos, durarion));
+            StartCoroutine(AttackAnimation(start_pos, end_pos, duration));
         }
     }
 
@@ -154,11 +154,11 @@ public class CardManager : MonoBehaviour
             //起点
             var start_pos = upTrans.anchoredPosition; 
             //終点
-            var eng_pos = start_pos + new Vector2(0f, 80f);
+            var end_pos = start_pos + new Vector2(0f, 80f);
             //座標変更にかける時間
             var duration = 0.3f;
 
-            StartCoroutine(UpAnimation(start_pos, eng_pos, duration));
+            StartCoroutine(UpAnimation(start_pos, end_pos, duration));
 
             up_card.GetComponent<CardMovement>().AttackOn = true;
         }     
@@ -530,7 +530,7 @@ public class CardManager : MonoBehaviour
         cost_manager.ReduceCostPoint(deck_model.Cost);
 
         CardModel t_model = target_card.GetComponent<CardModel>();
-        t_model.HP += deck_model.Effct;
+        t_model.HP += deck_model.Effect;
 
         target_card.GetComponent<CardView>().Show(t_model);
 
@@ -546,7 +546,7 @@ public class CardManager : MonoBehaviour
         cost_manager.ReduceCostPoint(deck_model.Cost);
 
         CardModel t_model = target_card.GetComponent<CardModel>();
-        t_model.Power += deck_model.Effct;
+        t_model.Power += deck_model.Effect;
 
         target_card.GetComponent<CardView>().Show(t_model);
 
@@ -585,7 +585,7 @@ public class CardManager : MonoBehaviour
     public void CostUpProcess(GameObject deck_card, CardModel deck_model, CostManager cost_manager)
     {
         cost_manager.ReduceCostPoint(deck_model.Cost);
-        cost_manager.MaxCostPoint(deck_model.Effct);
+        cost_manager.MaxCostPoint(deck_model.Effect);
 
         //キャンセル処理の後、暗転してるので一時的に戻す。
         click_deck = false;

@@ -107,10 +107,7 @@ public class CardModel : MonoBehaviour
         set { hp = value; }
     }
 
-    /// <summary>
-    /// The property name is spelled Effct; callers have to use that spelling.
-    /// </summary>
-    public int Effct
+    public int Effect
     {
         get { return effect; }
         set { effect = value; }

@@ -28,7 +28,7 @@ public class EnemyManager : MonoBehaviour
     //敵カード行動時の移動にかける時間
     float move_time = 0.3f;
     //敵カード攻撃行動にかける時間
-    float attak_time = 0.5f;
+    float attack_time = 0.5f;
     //行動が可能かどうか
     bool can_move = true;
     //敵カード移動処理の回数
@@ -285,7 +285,7 @@ public class EnemyManager : MonoBehaviour
                 attack_card.transform.rotation = Quaternion.FromToRotation(Vector3.down, target);
 
                 //攻撃準備から攻撃する場所に移行するアニメーションにかける時間
-                now_time = attak_time;
+                now_time = attack_time;
             }
             if (i == 1)
             {

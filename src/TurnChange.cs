@@ -13,7 +13,7 @@ public class TurnChange : MonoBehaviour
 
     PlayFirst play_first;
     //ゲーム全体を管理しているオブジェクト
-    GameManager game_maneger;
+    GameManager game_manager;
     //ターンが終了・開始したときにきれいに表示させてターンを見せるオブジェクト
     RectTransform process_trans;
     TextMeshProUGUI processing_text;
@@ -115,7 +115,7 @@ public class TurnChange : MonoBehaviour
         }
 
         //相手のターンになる
-        game_maneger.EnemyTurn();
+        game_manager.EnemyTurn();
         turn_text.text = "相手のターン";
         yield return null;
     } 
@@ -147,7 +147,7 @@ public class TurnChange : MonoBehaviour
 
         //自分のターンになる
         MyTurn = true;
-        game_maneger.PlayerTurn();
+        game_manager.PlayerTurn();
 
         turn_text.text = "自分のターン";
         yield return null;
@@ -160,7 +160,7 @@ public class TurnChange : MonoBehaviour
         process_trans = GameObject.Find("TurnChangeObject").GetComponent<RectTransform>();
         processing_text = GameObject.Find("TurnChangeObject").GetComponent<TextMeshProUGUI>();
         turn_text = GameObject.Find("TurnText").GetComponent<TextMeshProUGUI>();
-        game_maneger = FindObjectOfType<GameManager>();
+        game_manager = FindObjectOfType<GameManager>();
         if (MyTurn)
         {
             turn_text.text = "自分のターン";
