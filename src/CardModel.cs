@@ -138,20 +138,20 @@ public class CardModel : MonoBehaviour
     }
 
     //カードの表面と裏面の表示を切り替える関数
-    public void ToggleFace(GameObject cardObject, bool showFace)
+    public void ToggleFace(GameObject cardObject, bool showBack)
     {
         // カードの裏面のゲームオブジェクトを取得
         back = cardObject.transform.GetChild(6).gameObject;
 
-        //showFaceがtrueが引数で来たら、false→trueにして裏面のオブジェクトを表示する
-        //showFaceがfalseが引数で来たら、true→falseにして裏面のオブジェクトを非表示にする
-        if(showFace)
+        //showBackがtrueが引数で来たら、false→trueにして裏面のオブジェクトを表示する
+        //showBackがfalseが引数で来たら、true→falseにして裏面のオブジェクトを非表示にする
+        if(showBack)
         {
-            back.SetActive(showFace);
+            back.SetActive(showBack);
         }
         else
         {
-            back.SetActive(showFace);
+            back.SetActive(showBack);
         }
 
     }
