@@ -21,9 +21,9 @@ public class TurnChange : MonoBehaviour
     TextMeshProUGUI turn_text;
 
     //オブジェクトの移動場所決め代入用変数
-    Vector2 start_pos  = new Vector3(-1500, 0); 
-    Vector2 half_pos   = new Vector3(0, 0);
-    Vector2 end_pos    = new Vector3(1500, 0);
+    Vector2 start_pos  = new Vector2(-1500, 0); 
+    Vector2 half_pos   = new Vector2(0, 0);
+    Vector2 end_pos    = new Vector2(1500, 0);
     //オブジェクトの移動時間を決めている変数
     float move_time = 1.0f;
 
