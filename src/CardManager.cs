@@ -316,8 +316,7 @@ public class CardManager : MonoBehaviour
         while (elapsedTime < dur)
         {
             //経過時間と指定時間を引数として与える
-            var pos = Vector2.Lerp(start, end, elapsedTime / dur);
-            t.anchoredPosition = pos;
+            t.anchoredPosition = Vector2.Lerp(start, end, elapsedTime / dur);
             elapsedTime += Time.deltaTime;
             yield return null;
         }
@@ -366,11 +365,10 @@ public class CardManager : MonoBehaviour
 
         downTrans = up_card.transform.parent.gameObject.GetComponent<RectTransform>();
 
-        var d_start_pos = start;
         var d_end_pos = start + new Vector2(0f, -80f);
         // The slot is back at start, which is the raised position, so this 80-unit drop brings it
         // to its resting place.
-        StartCoroutine(DownAnimation(downTrans, d_start_pos, d_end_pos, dur));
+        StartCoroutine(DownAnimation(downTrans, start, d_end_pos, dur));
 
         up_card.GetComponent<Outline>().enabled = false;
        
@@ -447,8 +445,7 @@ public class CardManager : MonoBehaviour
         {           
             Cancel();
             //コンタクト用テキストを変更
-            var txt = "このカードは\n使用できません";
-            contact_text.text = txt;
+            contact_text.text = "このカードは\n使用できません";
             StartCoroutine("Contact");           
         }
     }
@@ -486,8 +483,7 @@ public class CardManager : MonoBehaviour
             //エネミーの行動だった場合、行動とカードのコンタクトを表示
             if (turn_change.MyTurn == false)
             {               
-                var txt = "相手が" + deck_model.CardName + "を使用しました。";
-                contact_text.text = txt;
+                contact_text.text = "相手が" + deck_model.CardName + "を使用しました。";
                 StartCoroutine("Contact");
             }
             return;
@@ -516,8 +512,7 @@ public class CardManager : MonoBehaviour
         //エネミーの行動だった場合、行動とカードのコンタクトを表示
         if (turn_change.MyTurn == false)
         {
-            var txt = "相手が" + target_card.GetComponent<CardModel>().CardName + "に\n" + deck_model.CardName + "を使用しました。";
-            contact_text.text = txt;
+            contact_text.text = "相手が" + target_card.GetComponent<CardModel>().CardName + "に\n" + deck_model.CardName + "を使用しました。";
             StartCoroutine("Contact");
         }
     }

@@ -40,9 +40,7 @@ public class CostManager : MonoBehaviour
     //現時点のコストの表示で用いる。
     void ShowCostPoint()
     {
-        string res;
-        res = currentCostPoint.ToString() + "/" + maxCostPoint.ToString();
-        costPointText.text = res;
+        costPointText.text = currentCostPoint.ToString() + "/" + maxCostPoint.ToString();
     }
 
     //ターン終了時の更新
