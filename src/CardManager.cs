@@ -345,12 +345,12 @@ public class CardManager : MonoBehaviour
             yield return null;
         }
 
-        CardModel card1 = up_card.GetComponent<CardModel>();
-        CardModel card2 = enemy_card.transform.GetChild(0).GetComponent<CardModel>();
+        CardModel attack_model = up_card.GetComponent<CardModel>();
+        CardModel be_attack_model = enemy_card.transform.GetChild(0).GetComponent<CardModel>();
 
         // Damage is applied at the midpoint, when the card reaches the target, before it travels
         // back.
-        AttackProcess(card1, card2, enemy_card.transform.GetChild(0).gameObject);
+        AttackProcess(attack_model, be_attack_model, enemy_card.transform.GetChild(0).gameObject);
 
         upTrans.anchoredPosition = end;
 
