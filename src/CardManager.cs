@@ -609,7 +609,7 @@ public class CardManager : MonoBehaviour
         Destroy(deck_card);
     }
 
-    //相手のオォブジェクトとして動かすとおかしくなるので、自身のオブジェクトを動かして、コンタクトを表示する。
+    //相手のオブジェクトとして動かすとおかしくなるので、自身のオブジェクトを動かして、コンタクトを表示する。
     private IEnumerator Contact()
     {
         contact_object.SetActive(true);

@@ -47,7 +47,7 @@ public class CardModel : MonoBehaviour
     [SerializeField]
     bool canUse;
 
-    //裏面のスプレッドに適用するゲットームのため
+    //裏面のスプライトに適用するゲームオブジェクトのため
     private GameObject back;
 
     //カードの表と裏

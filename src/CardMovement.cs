@@ -25,7 +25,7 @@ public class CardMovement : MonoBehaviour,IPointerClickHandler
     bool alive = true;
     public bool Alive { get => alive; set => alive = value; }
 
-    //生存していない時のesビジュアル変化を行う変数。
+    //生存していない時のビジュアル変化を行う変数。
     Color deadColor = Color.gray;
 
     public bool AttackOn { get => attackOn; set => attackOn = value; }
